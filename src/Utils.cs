@@ -123,7 +123,7 @@ public static class Utils
     }
 
     // Helper function to get a random element from a list
-    public static T GetRandomElement<T>(List<T> list)
+    public static T GetRandomElement<T>(this List<T> list)
     {
         if (list.Count == 0)
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Persistence;
+using static Persistence;
 using UnityEngine;
 
 namespace HouseScene
