@@ -34,7 +34,7 @@ public static class Program
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         GameObject go = w.Length > 1 ? GameObject.Find(w[1]) : null;
-        if (go == null && w.Length > 1 && new[] { "click", "press", "release", "drag", "send" }.Contains(w[0]))
+        if (go == null && w.Length > 1 && new[] { "click", "press", "release", "drag", "send", "show" }.Contains(w[0]))
         {
             Console.WriteLine("no active object " + w[1]);
             return;

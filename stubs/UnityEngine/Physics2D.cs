@@ -11,6 +11,25 @@ namespace UnityEngine
         internal const float Eps = 1e-4f;
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>(), triggers = new HashSet<(Collider2D, Collider2D)>();
 
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The layer collision matrix of the project's settings.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore)
+            {
+                ignoredLayers.Add((layer1, layer2));
+                ignoredLayers.Add((layer2, layer1));
+            }
+            else
+            {
+                ignoredLayers.Remove((layer1, layer2));
+                ignoredLayers.Remove((layer2, layer1));
+            }
+        }
+
+        static bool Ignored(Collider2D a, Collider2D b) => ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer));
+
         static bool Has(HashSet<(Collider2D, Collider2D)> set, Collider2D a, Collider2D b) => set.Contains((a, b)) || set.Contains((b, a));
 
         // e > 0: overlap or touch within e; e < 0: overlap deeper than -e.
@@ -79,7 +98,7 @@ namespace UnityEngine
                         if (cols[i].isTrigger || !ReferenceEquals(rbs[i], rb)) continue;
                         for (int j = 0; j < cols.Count; j++)
                         {
-                            if (cols[j].isTrigger || ReferenceEquals(rbs[j], rb)) continue;
+                            if (cols[j].isTrigger || ReferenceEquals(rbs[j], rb) || Ignored(cols[i], cols[j])) continue;
                             Bounds a = cols[i].bounds, b = cols[j].bounds;
                             if (!Hit(a, b, -Eps)) continue;
                             float s = ax == 0 ? (m > 0 ? b.min.x - a.max.x : b.max.x - a.min.x) : (m > 0 ? b.min.y - a.max.y : b.max.y - a.min.y);
@@ -111,7 +130,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     if (!cols[i].isTrigger && !cols[j].isTrigger) continue;
-                    if (ReferenceEquals(rbs[i], rbs[j]) || !Hit(bs[i], bs[j], Eps)) continue;
+                    if (ReferenceEquals(rbs[i], rbs[j]) || Ignored(cols[i], cols[j]) || !Hit(bs[i], bs[j], Eps)) continue;
                     (Collider2D, Collider2D) p = triggers.Contains((cols[j], cols[i])) ? (cols[j], cols[i]) : (cols[i], cols[j]);
                     now.Add(p);
                     if (triggers.Contains(p)) continue;
