@@ -138,6 +138,7 @@ public static class Program
                 case SpriteRenderer r: s += r.enabled ? " sprite=" + r.color : " sprite=hidden"; break;
                 case Animator a: s += " animator{" + string.Join(", ", a.parameterValues.Select(p => p.Key + "=" + p.Value)) + "}"; break;
                 case AudioSource a when a.isPlaying: s += " playing=" + a.clip?.name + (a.loop ? " (loop)" : ""); break;
+                case ParticleSystem p: s += " particles=" + p.main.maxParticles + " rate=" + p.emission.rateOverTime.constant; break;
             }
         }
         return s;

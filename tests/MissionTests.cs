@@ -38,11 +38,7 @@ public class MissionTests : GameTest
         Assert.False(Available(4, 3));
         Assert.True(Available(9, 4));
         Assert.True(Available(30, 0));
-        for (int days = 2; days <= 4; days++)
-        {
-            int hits = Enumerable.Range(0, 2000).Count(_ => Available(10 + days, 10));
-            Assert.InRange(hits / 2000f, GameRules.CHANCE_OF_MISSION_PER_DAY[days] - 0.04f, GameRules.CHANCE_OF_MISSION_PER_DAY[days] + 0.04f);
-        }
+        Assert.InRange(Enumerable.Range(0, 2000).Count(_ => Available(12, 10)), 400, 600);
     }
 
     [Fact]

@@ -8,19 +8,14 @@ public class SoundTests : GameTest
 {
     static SoundManager Sound => SoundManager.Instance;
 
-    static string Output(Action action)
+    /// <summary>What the action printed.</summary>
+    internal static string Output(Action action)
     {
         StringWriter output = new StringWriter();
         TextWriter old = Console.Out;
         Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
+        action();
+        Console.SetOut(old);
         return output.ToString();
     }
 
@@ -47,9 +42,11 @@ public class SoundTests : GameTest
     }
 
     [Fact]
-    public void ClipsAreCachedAndAMissingClipIsReportedEachTime()
+    public void ClipsAreCachedButAMissingOneIsReportedAndNot()
     {
-        Assert.Contains("error: late clip not found!", Output(() => Assert.Null(Sound.PreLoad("late"))));
+        AudioClip found = null;
+        Assert.Contains("error: late clip not found!", Output(() => found = Sound.PreLoad("late")));
+        Assert.Null(found);
         AudioClip late = AudioClip.Create("late", 100, 1, 100, false);
         Resources.Register("SFX/late", late);
         Assert.Same(late, Sound.PreLoad("late"));

@@ -557,9 +557,13 @@ namespace UnityEngine
                 .ThenByDescending(c => c.GetComponent<Renderer>() != null ? c.GetComponent<Renderer>().sortingOrder : int.MinValue)
                 .Select(c => c.gameObject).FirstOrDefault();
 
-        /// <summary>Where an object is on screen: a UI object's position is already in screen pixels.</summary>
-        public static Vector2 ScreenPointOf(GameObject go) =>
-            go.transform is RectTransform || Camera.main == null ? (Vector2)go.transform.position : (Vector2)Camera.main.WorldToScreenPoint(go.transform.position);
+        /// <summary>Where an object is on screen (its collider's centre if it has one): a UI object's position is already in screen pixels.</summary>
+        public static Vector2 ScreenPointOf(GameObject go)
+        {
+            Collider2D box = go.GetComponent<Collider2D>();
+            Vector3 p = box != null ? box.bounds.center : go.transform.position;
+            return go.transform is RectTransform || Camera.main == null ? (Vector2)p : (Vector2)Camera.main.WorldToScreenPoint(p);
+        }
 
         public static void Press(GameObject target, Vector2 screen)
         {
