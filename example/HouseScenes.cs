@@ -38,6 +38,12 @@ public static partial class Scenes
         Resources.Register("Prefabs/Puzzles/SafeBoxPuzzle", SafeBoxPuzzlePrefab());
     }
 
+    static Sprite Named(Sprite sprite, string name)
+    {
+        sprite.name = name;
+        return sprite;
+    }
+
     static GameObject SpritePrefab(string name)
     {
         GameObject go = Engine.Prefab(name);
@@ -170,12 +176,14 @@ public static partial class Scenes
 
         Window window = At("Window", ground.transform, -6, -4, "NonWalkable").AddComponent<Window>();
         Box(window.gameObject, 0.6f, 0.4f, false, 0.5f, 0.25f);
+        window.spriteBroken = Named(Blank(100, 50), "broken");
         window.triggerBottom = Side("TriggerBottom", window, -6, -5);
         window.triggerTop = Side("TriggerTop", window, -6, -3);
 
         Door door = At("Door", ground.transform, -4, -2, "Door").AddComponent<Door>();
         Box(door.gameObject, 0.6f, 0.4f, false, 0.5f, 0.25f);
         door.level = 1;
+        door.spriteOpen = Named(Blank(100, 50), "open");
         door.triggerBottom = Side("TriggerBottom", door, -5, -2);
         door.triggerTop = Side("TriggerTop", door, -3, -2);
         Spot("Doorway", ground.transform, -4, -2).AddComponent<RoomTresspassTrigger>();
@@ -189,6 +197,7 @@ public static partial class Scenes
         Box(safe.gameObject, 0.6f, 0.4f, false, 0.5f, 0.25f);
         Area(safe.gameObject, -1, -1);
         safe.level = 0;
+        safe.spriteOpen = Named(Blank(100, 50), "open");
         Stairs up = At("StairsUp", hall.itemsGroup.transform, -8, -1).AddComponent<Stairs>();
         up.direction = Stairs.Direction.UP;
         TileTrigger(up.gameObject);
