@@ -189,8 +189,7 @@ public class HelperTests : GameTest
         Assert.Equal(new[] { TilemapRenderer.SortOrder.TopRight, TilemapRenderer.SortOrder.BottomRight, TilemapRenderer.SortOrder.TopLeft, TilemapRenderer.SortOrder.BottomLeft, TilemapRenderer.SortOrder.TopLeft },
             new[] { MapRenderOrder.Right_Down, MapRenderOrder.Right_Up, MapRenderOrder.Left_Down, MapRenderOrder.Left_Up, (MapRenderOrder)9 }.Select(MapRenderConverter.Tiled2Unity));
         Matrix4x4 m = MatrixUtils.Rotate2d(0, -1, 1, 0);
-        Assert.Equal(new Vector3(0, 1, 5), m.MultiplyPoint3x4(new Vector3(1, 0, 5)));
-        Assert.Equal(1, m.m33);
+        Assert.Equal(new[] { 0f, -1f, 1f, 0f, 1f, 1f, 0f }, new[] { m.m00, m.m01, m.m10, m.m11, m.m22, m.m33, m.m03 });
 
         SuperMap map = new GameObject("Map").AddComponent<SuperMap>();
         map.transform.position = new Vector3(1, 2);

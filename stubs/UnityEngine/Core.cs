@@ -59,8 +59,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Engine.Clone(original, null, false, null);
         public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, parent, false, null);
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Engine.Clone(original, parent, worldPositionStays, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, null, false, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Clone(original, parent, false, (position, rotation));
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays, null);
@@ -234,8 +232,6 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
@@ -371,7 +367,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
@@ -437,8 +432,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 
         public Rect rect => new Rect(-sizeDelta / 2f, sizeDelta);
     }

@@ -10,18 +10,13 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public static Vector2 up => new Vector2(0, 1);
-        public static Vector2 down => new Vector2(0, -1);
-        public static Vector2 left => new Vector2(-1, 0);
-        public static Vector2 right => new Vector2(1, 0);
 
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -49,10 +44,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -123,11 +114,9 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color gray => grey;
-        public static Color clear => new Color(0, 0, 0, 0);
 
         public static Color Lerp(Color x, Color y, float t)
         {
@@ -168,9 +157,6 @@ namespace UnityEngine
         public bool Contains(Vector3 p) =>
             p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
-        public bool Intersects(Bounds o) =>
-            min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-
         public override string ToString() => "Center: " + center + ", Extents: " + extents;
     }
 
@@ -200,11 +186,6 @@ namespace UnityEngine
         public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
 
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
-
-        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-            m00 * p.x + m01 * p.y + m02 * p.z + m03,
-            m10 * p.x + m11 * p.y + m12 * p.z + m13,
-            m20 * p.x + m21 * p.y + m22 * p.z + m23);
     }
 
     public static class Mathf
@@ -227,20 +208,12 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-        public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
-        public static float Floor(float f) => (float)Math.Floor(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Log(float f) => (float)Math.Log(f);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
-        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-        public static float MoveTowards(float current, float target, float maxDelta) =>
-            Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
     }

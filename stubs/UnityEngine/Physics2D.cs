@@ -48,12 +48,6 @@ namespace UnityEngine
             }
         }
 
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            Collider2D[] all = OverlapPointAll(point);
-            return all.Length > 0 ? all[0] : null;
-        }
-
         public static Collider2D[] OverlapPointAll(Vector2 point)
         {
             List<Collider2D> cols = new List<Collider2D>(), found = new List<Collider2D>();

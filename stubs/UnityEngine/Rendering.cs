@@ -89,8 +89,6 @@ namespace UnityEngine
         Dictionary<string, object> Values => values ??= new Dictionary<string, object>();
         public void SetBool(string name, bool value) => Values[name] = value;
         public void SetFloat(string name, float value) => Values[name] = value;
-        public void SetInteger(string name, int value) => Values[name] = value;
-        public void SetTrigger(string name) => Values[name] = true;
         public bool GetBool(string name) => Values.TryGetValue(name, out object v) && v is bool b && b;
         public float GetFloat(string name) => Values.TryGetValue(name, out object v) && v is float f ? f : 0;
     }

@@ -61,7 +61,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
@@ -268,7 +267,6 @@ namespace UnityEngine
         }
 
         public static void Save() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) => Set(key, value);
         public static void SetInt(string key, int value) => Set(key, value.ToString());
