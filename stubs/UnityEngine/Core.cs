@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static bool operator ==(Object x, Object y)
@@ -432,8 +430,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-
-        public Rect rect => new Rect(-sizeDelta / 2f, sizeDelta);
     }
 
     public static class Time

@@ -605,7 +605,6 @@ namespace UnityEngine
             else if (releasePending)
             {
                 releasePending = false;
-                Input.mouseUp = true;
                 Input.mouseHeld = false;
                 GameObject was = pressed;
                 pressed = null;

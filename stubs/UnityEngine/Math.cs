@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -50,7 +49,6 @@ namespace UnityEngine
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

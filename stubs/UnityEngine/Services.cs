@@ -94,18 +94,17 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static bool mouseDown, mouseUp, mouseHeld;
+        internal static bool mouseDown, mouseHeld;
 
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
         public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 
         internal static void EndFrame()
         {
             keysDown.Clear();
-            mouseDown = mouseUp = false;
+            mouseDown = false;
         }
     }
 
@@ -124,7 +123,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
@@ -140,7 +138,7 @@ namespace UnityEngine
 
         /// <summary>pivot is given normalised (0..1) as in Unity, and kept in pixels.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name };
+            new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name };
     }
 
     public class AudioClip : Object

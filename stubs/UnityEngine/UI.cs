@@ -63,7 +63,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
     }
 
     public class Button : Selectable
