@@ -134,7 +134,7 @@ public static class GameRules
     public static readonly float[] DOG_CHANCE = {
     	0.95f, // POOR
     	0.90f, // MIDDLE
-    	8f, // RICH
+    	0.8f, // RICH
     	0.75f, // MUSEUM
     	0f // TUTORIAL
     };

@@ -49,6 +49,9 @@ public class Mission
 		if (itemsTemp.Count == 0)
 		{
 			Debug.LogError("Not found a prize suitable for the neighborhood " + neighborhood);
+			house.MarkAsMission(false);
+			house = null;
+			return;
 		}
 		prize= itemsTemp.GetRandomElement().gameObject.GetComponent<Pickable>();
 

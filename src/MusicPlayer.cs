@@ -26,7 +26,7 @@ public class MusicPlayer : MonoBehaviour
 	void Update()
 	{
 		// Polled every frame; the loop starts on the first frame after the intro stops.
-		if (cueMusicLoop && !musicIntro.isPlaying)
+		if (cueMusicLoop && (musicIntro == null || !musicIntro.isPlaying))
 		{
 			Debug.Log("Jump to music loop");
 			cueMusicLoop = false;

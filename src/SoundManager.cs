@@ -101,7 +101,8 @@ public class SoundManager : MonoBehaviour
 	public void PlayFxPitched(string clipName, float volume, float pitch)
 	{
 		AudioSource source = GetSource();
-		
+		if (source == null)
+			return;
 
 		source.name = clipName;
 		source.volume = volume;
@@ -121,7 +122,8 @@ public class SoundManager : MonoBehaviour
 	public AudioSource PlayFx(string clipName, float volume)
 	{
 		AudioSource source = GetSource();
-		
+		if (source == null)
+			return null;
 
 		source.name = clipName;
 		source.clip = LoadClip(clipName);
@@ -138,7 +140,8 @@ public class SoundManager : MonoBehaviour
 	public AudioSource PlayMusic(string clipName, float volume, bool loop)
 	{
 		AudioSource source = GetSource();
-		
+		if (source == null)
+			return null;
 		source.name = clipName;
 		source.clip = LoadClip(clipName);
 		source.pitch = 1f;
@@ -158,7 +161,8 @@ public class SoundManager : MonoBehaviour
 	public AudioSource PlayLoop(string clipName, float volume)
 	{
 		AudioSource source = GetSource();
-		
+		if (source == null)
+			return null;
 		source.name = clipName;
 		source.clip = LoadClip(clipName);
 		source.loop = true;
@@ -166,6 +170,7 @@ public class SoundManager : MonoBehaviour
 		source.volume = volume;
 		source.dopplerLevel = 0f;
 		source.Play();
+		source.tag = FX_TAG;
 		
 		return source;
 	}
@@ -182,8 +187,9 @@ public class SoundManager : MonoBehaviour
 	public AudioSource PlayLoopWithFadeIn(string clipName, float finalVolume, float time)
 	{
 		Debug.Log("play loop with fade in. Final volume: " + finalVolume);
-		AudioSource source = PlayLoop(clipName, finalVolume);
-		StartCoroutine(FadeIn(source, finalVolume, time));
+		AudioSource source = PlayLoop(clipName, 0);
+		if (source != null)
+			StartCoroutine(FadeIn(source, finalVolume, time));
 		return source;
 	}
 
@@ -305,13 +311,15 @@ public class SoundManager : MonoBehaviour
 	public AudioSource Play(AudioClip clip, float volume)
 	{
 		AudioSource source = GetSource();
-		
+		if (source == null)
+			return null;
 		source.name = clip.name;
 		source.clip = clip;
 		source.loop = false;
 		source.pitch = 1;
 		source.volume = volume;
 		source.Play();
+		source.tag = FX_TAG;
 
 		
 		return source;
@@ -320,13 +328,15 @@ public class SoundManager : MonoBehaviour
 	public AudioSource PlayLoop(AudioClip clip, float volume)
 	{
 		AudioSource source = GetSource();
-		
+		if (source == null)
+			return null;
 		source.name = clip.name;
 		source.clip = clip;
 		source.loop = true;
 		source.pitch = 1f;
 		source.volume = volume;
 		source.Play();
+		source.tag = FX_TAG;
 		
 		return source;
 	}

@@ -107,7 +107,8 @@ public static class Utils
             }
         }
 
-        return -1;
+        // A value of 1 is below no sum: it falls in the last entry.
+        return density.Length - 1;
     }
 
     // Helper function to get a random element from an array
@@ -215,9 +216,9 @@ public static class Utils
     {
         // Goes through the Android Java bridge, so this needs the Android player. The duration is
         // a long to match vibrate(long).
-        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+        using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
         vibrator.Call("vibrate", milliseconds);
     }
 
@@ -269,6 +270,16 @@ public static class Utils
         // Shaders which look for renderers with a _Tint property. Though this is not documented anywhere I could
         // find. So we need to preserve the original color in there when switching out materials.
         Renderer render = obj.GetComponent<Renderer>();
+        if (render == null)
+        {
+            // A UI Image has no Renderer: it goes back to its default material.
+            Image img = obj.GetComponent<Image>();
+            if (img != null)
+            {
+                img.material = null;
+            }
+            return;
+        }
         // The material is swapped only when the current one has _Tint. The tint colour is copied
         // across so the sprite keeps its colour.
         if (render.material.HasProperty("_Tint")) 
@@ -281,7 +292,8 @@ public static class Utils
 
     private static IEnumerator HightlightRoutine(GameObject obj, Color color, float duration, bool loop)
     {
-        Material mat = Resources.Load("Materials/SpriteHighlight", typeof(Material)) as Material;
+        // Each highlight gets its own copy, so the shared material is left as it is.
+        Material mat = new Material(Resources.Load("Materials/SpriteHighlight", typeof(Material)) as Material);
         Renderer render = obj.GetComponent<Renderer>();
         if (render != null)
         {

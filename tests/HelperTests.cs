@@ -186,7 +186,7 @@ public class HelperTests : GameTest
     [Fact]
     public void RenderOrderMatrixAndMapBoundsConvertTiledData()
     {
-        Assert.Equal(new[] { TilemapRenderer.SortOrder.TopRight, TilemapRenderer.SortOrder.BottomRight, TilemapRenderer.SortOrder.TopLeft, TilemapRenderer.SortOrder.BottomLeft, TilemapRenderer.SortOrder.TopLeft },
+        Assert.Equal(new[] { TilemapRenderer.SortOrder.TopLeft, TilemapRenderer.SortOrder.BottomLeft, TilemapRenderer.SortOrder.TopRight, TilemapRenderer.SortOrder.BottomRight, TilemapRenderer.SortOrder.TopLeft },
             new[] { MapRenderOrder.Right_Down, MapRenderOrder.Right_Up, MapRenderOrder.Left_Down, MapRenderOrder.Left_Up, (MapRenderOrder)9 }.Select(MapRenderConverter.Tiled2Unity));
         Matrix4x4 m = MatrixUtils.Rotate2d(0, -1, 1, 0);
         Assert.Equal(new[] { 0f, -1f, 1f, 0f, 1f, 1f, 0f }, new[] { m.m00, m.m01, m.m10, m.m11, m.m22, m.m33, m.m03 });

@@ -89,6 +89,10 @@ public class HouseTests : GameTest
         Assert.False(Floor(1).gameObject.activeSelf);
         Assert.Equal("Hall", TextOf("HUD/HouseHud/RoomLabel"));
         Assert.True(Vector2.Distance(PlayerAt, Tile(-8, -2)) < 0.05f);
+
+        Player.Instance.TeleportWithFade(new Vector2(50, 50));
+        Run("wait 2.1");
+        Assert.Equal(Persistence.State.HEIST, Persistence.GameData.gameState);
     }
 
     [Fact]
@@ -246,6 +250,13 @@ public class HouseTests : GameTest
         Run("wait 1");
         Assert.True(window.GetComponent<Renderer>().material.HasProperty("_Tint"));
         Assert.DoesNotContain("SpriteHighlight", window.GetComponent<Renderer>().material.name);
+
+        UnityEngine.UI.Image image = new GameObject("Icon").AddComponent<UnityEngine.UI.Image>();
+        Utils.HighlightObject(image.gameObject, Color.yellow, 0.5f);
+        Run("wait 0.1");
+        Assert.Contains("SpriteHighlight", image.material.name);
+        Run("wait 0.6");
+        Assert.DoesNotContain("SpriteHighlight", image.material.name);
     }
 
     [Fact]

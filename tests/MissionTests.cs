@@ -58,5 +58,20 @@ public class MissionTests : GameTest
         Assert.Null(mission.house);
         Assert.Equal(1, Persistence.GameData.lastMissionNight);
         Assert.Equal(2, Object.FindObjectsOfType<House>().Count(h => h.isMission));
+
+        Persistence.GameData.maxNeighborhoodAvailable = Persistence.Neighborhood.POOR;
+        Item vase = Resources.Load<Item>("Prefabs/Items/Unique/Vase");
+        vase.neighborhood = Persistence.Neighborhood.MUSEUM;
+        try
+        {
+            mission = new Mission();
+            mission.Initialize();
+        }
+        finally
+        {
+            vase.neighborhood = Persistence.Neighborhood.POOR;
+        }
+        Assert.Null(mission.house);
+        Assert.Equal(2, Object.FindObjectsOfType<House>().Count(h => h.isMission));
     }
 }

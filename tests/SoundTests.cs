@@ -39,6 +39,9 @@ public class SoundTests : GameTest
         }
         Assert.Contains("warning: Max audio sources reached", Output(() => next = Sound.GetSource()));
         Assert.Null(next);
+        Assert.Null(Sound.PlayFx("click"));
+        Assert.Null(Sound.PlayLoop("alarm"));
+        Assert.Null(Sound.PlayMusic("music_heist_loop", 1, true));
     }
 
     [Fact]
@@ -70,6 +73,28 @@ public class SoundTests : GameTest
         Assert.False(loop.isPlaying);
         Assert.True(music.isPlaying);
         Assert.Equal(1, music.volume);
+    }
+
+    [Fact]
+    public void ALoopFadesInFromSilenceAndIsAnFxEvenOnASourceThatPlayedMusic()
+    {
+        AudioSource music = Sound.PlayMusic("music_heist_loop", 1, true);
+        Sound.Stop(music);
+        for (int i = 0; i < 9; i++)
+        {
+            Sound.PlayFx("click");
+        }
+        Run("wait 0.6");
+        AudioSource loop = Sound.PlayLoopWithFadeIn("alarm", 0.8f, 1f);
+        Assert.Same(music, loop);
+        Assert.True(loop.volume < 0.1f);
+        Run("wait 0.5");
+        Assert.InRange(loop.volume, 0.4f, 0.6f);
+        Run("wait 0.5");
+        Assert.Equal(0.8f, loop.volume);
+        Sound.StopAllFx();
+        Run("wait 1.1");
+        Assert.False(loop.isPlaying);
     }
 
     [Fact]

@@ -103,7 +103,7 @@ namespace HouseScene
                 .Where(ph => ph.type == location 
                 && (orientation == ph.orientation || orientation == PlaceHolder.Orientation.NONE) 
                 && ph.isAvailable 
-                && this.enabled == true
+                && ph.enabled == true
                 ).ToArray();
 
             if (ph_none_list.Length == 0)
@@ -270,6 +270,7 @@ namespace HouseScene
                     }
 
                     r.ShowEntrances(false);
+                    r.ShowPlinth(false);
                     r.TopWallsColorTransition(1.0f, 0.0f);
                 }
             }

@@ -362,7 +362,7 @@ namespace HouseScene
 
 			transform.position = destination;
 
-			Debug.Log("Player teleported to room " + map.currentRoom);
+			Debug.Log("Player teleported to room " + (map != null ? map.currentRoom : null));
 
 			camera.MoveToPosition(destination);
 			House.Instance.UpdateCurrentRoom();

@@ -235,10 +235,9 @@ namespace HouseScene
                 e.TransitionAlpha(show ? 1 : 0);
 				if (show)
 				{
-					// An entrance is shown in full when it belongs to this room or to the given
-					// top room; the first test always holds for entrances listed here, so all of
-					// them are shown in full.
-					bool itAppearsAtTheBottom = e.bottomRoom == this || e.topRoom == this || e.topRoom == topRoom;
+					// An entrance is shown in full when this room or the given top room is its top
+					// room; the others show only their front.
+					bool itAppearsAtTheBottom = e.topRoom == this || e.topRoom == topRoom;
 					e.Visibility = itAppearsAtTheBottom ? Entrance.eVisibility.EXPOSED : Entrance.eVisibility.ONLY_FRONT;
 				}
             }

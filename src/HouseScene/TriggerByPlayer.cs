@@ -89,7 +89,11 @@ namespace HouseScene
                         Interactive[] interactives = GetComponentsInChildren<Interactive>();
                         foreach (Interactive interactive in interactives)
                         {
-                            interactive.OnPlayerEntersInteractiveArea();
+                            // As on a trigger enter, without recursive only the direct children.
+                            if (recursive || ((Component)interactive).transform.parent == transform)
+                            {
+                                interactive.OnPlayerEntersInteractiveArea();
+                            }
                         }
                         break;
                     case InteractiveListener.PARENT:

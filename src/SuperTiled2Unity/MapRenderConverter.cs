@@ -10,18 +10,18 @@ namespace SuperTiled2Unity
         {
             switch (order)
             {
-                case MapRenderOrder.Left_Down:
+                case MapRenderOrder.Right_Down:
                     // Maps Tiled's render order to Unity's tile sort order.
                     return TilemapRenderer.SortOrder.TopLeft;
-                case MapRenderOrder.Left_Up:
-                    return TilemapRenderer.SortOrder.BottomLeft;
-                case MapRenderOrder.Right_Down:
-                    return TilemapRenderer.SortOrder.TopRight;
                 case MapRenderOrder.Right_Up:
+                    return TilemapRenderer.SortOrder.BottomLeft;
+                case MapRenderOrder.Left_Down:
+                    return TilemapRenderer.SortOrder.TopRight;
+                case MapRenderOrder.Left_Up:
                     return TilemapRenderer.SortOrder.BottomRight;
             }
 
-            // Unlisted values fall back to TopLeft, the same result as Left_Down.
+            // Unlisted values fall back to TopLeft, the same result as Right_Down.
             return TilemapRenderer.SortOrder.TopLeft;
         }
     }

@@ -33,13 +33,14 @@ namespace UnityEngine
     }
 
     /// <summary>Device stand-in: Java objects that print the calls made on them.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public void Call(string methodName, params object[] args) => Console.WriteLine(methodName + " " + string.Join(" ", args));
         public T Call<T>(string methodName, params object[] args) => (T)(object)new AndroidJavaObject(methodName);
         public T GetStatic<T>(string fieldName) => (T)(object)new AndroidJavaObject(fieldName);
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
