@@ -22,12 +22,12 @@ public class TopScoresScene : MonoBehaviour
         foreach (Score score in topScores.scores)
         {
             int lastScorePosition = Persistence.Instance.lastScorePosition;
-            ScoreScript scoreGO = MonoBehaviour.Instantiate (scorePrefab);
+            ScoreScript scoreRow = MonoBehaviour.Instantiate (scorePrefab);
             // Only the row matching the last recorded position is highlighted. A value of -1
             // highlights none.
-            scoreGO.SetScore (positionInTable, score, positionInTable == lastScorePosition);
+            scoreRow.SetScore (positionInTable, score, positionInTable == lastScorePosition);
             // Passing false keeps the prefab's local layout rather than its world position.
-            scoreGO.transform.SetParent (scoresBoard, false);
+            scoreRow.transform.SetParent (scoresBoard, false);
             positionInTable++;
         }
     }

@@ -204,7 +204,7 @@ public static class Utils
     }
 
     // Vibrator class
-    private static void KyVibrator()
+    private static void HandheldVibrate()
     {
         if (UnityEngine.Application.isEditor)
         {
@@ -234,7 +234,7 @@ public static class Utils
             // Inactive objects cannot run coroutines, so nothing is started for them.
             if (obj.activeSelf)
             {
-                mono.StartCoroutine(HightlightRoutine(obj, color, duration, loop));
+                mono.StartCoroutine(HighlightRoutine(obj, color, duration, loop));
             }
         }
         else
@@ -290,7 +290,7 @@ public static class Utils
         }
     }
 
-    private static IEnumerator HightlightRoutine(GameObject obj, Color color, float duration, bool loop)
+    private static IEnumerator HighlightRoutine(GameObject obj, Color color, float duration, bool loop)
     {
         // Each highlight gets its own copy, so the shared material is left as it is.
         Material mat = new Material(Resources.Load("Materials/SpriteHighlight", typeof(Material)) as Material);

@@ -99,19 +99,19 @@ namespace HouseScene
 
         public PlaceHolder GetRandomPlaceHolder(PlaceHolder.Type location, PlaceHolder.Orientation orientation) 
         {
-            PlaceHolder[] ph_none_list = this.transform.GetComponentsInChildren<PlaceHolder>(false)
+            PlaceHolder[] availablePlaceHolders = this.transform.GetComponentsInChildren<PlaceHolder>(false)
                 .Where(ph => ph.type == location 
                 && (orientation == ph.orientation || orientation == PlaceHolder.Orientation.NONE) 
                 && ph.isAvailable 
                 && ph.enabled == true
                 ).ToArray();
 
-            if (ph_none_list.Length == 0)
+            if (availablePlaceHolders.Length == 0)
             {
                 return null; //There are no free placeholders
             }
 
-            PlaceHolder ph_selected = ph_none_list[UnityEngine.Random.Range(0, ph_none_list.Length)];
+            PlaceHolder ph_selected = availablePlaceHolders[UnityEngine.Random.Range(0, availablePlaceHolders.Length)];
 
             return ph_selected;
         }

@@ -243,13 +243,13 @@ namespace HouseScene
 			Vector2 previousStep = Vector2.zero;
 			for (int i = 0; i < steps.Count; i++)
 			{
-				Vector2 mov = steps[i];
+				Vector2 step = steps[i];
 
 				if (i != 0)
 				{
 					OrientedSprite sprite = Object.Instantiate(templateStepSprite);
-					sprite.transform.position = mov;
-					sprite.SetOrientation(mov - previousStep);
+					sprite.transform.position = step;
+					sprite.SetOrientation(step - previousStep);
 					// Started on the marker's own MonoBehaviour so DestroyObjects can stop it.
 					// Fades start 0.5 s apart per index, so marker 3 starts at 1.5 s and is gone
 					// near 2 s.
@@ -257,7 +257,7 @@ namespace HouseScene
 
 					stepSprites[i - 1] = sprite.gameObject;
 				}
-				previousStep = mov;
+				previousStep = step;
 			}
 
 			return stepSprites;

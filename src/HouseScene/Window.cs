@@ -178,9 +178,9 @@ namespace HouseScene
             this.contextButtonsPanel = Instantiate(Resources.Load<ContextButtonPanel>("Prefabs/GUI/ContextButtonPanel"));
             
             //Add the panel buttons
-            GameObject breakButtonPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/GUI/ButtonBreakGlass"));
-            breakButtonPrefab.GetComponent<ButtonBreakGlass>().window = this;
-            this.contextButtonsPanel.AddButton(breakButtonPrefab);
+            GameObject breakButton = Instantiate(Resources.Load<GameObject>("Prefabs/GUI/ButtonBreakGlass"));
+            breakButton.GetComponent<ButtonBreakGlass>().window = this;
+            this.contextButtonsPanel.AddButton(breakButton);
 
             //Display the panel over the object
             this.contextButtonsPanel.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, this.contextButtonsPanel.transform.position.z) + new Vector3(this.transform.localScale.x * BaseGame.TILE_WIDTH/4, BaseGame.TILE_HEIGHT * 3.5f, 0.0f);
