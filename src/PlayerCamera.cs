@@ -17,7 +17,7 @@ public class PlayerCamera : MonoBehaviour
     {
         // Width over height, so a 1920x1080 screen gives about 1.78 and the half-width is 1.78
         // times the orthographic size.
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
 
         float orthographicSize = Camera.main.orthographicSize;
         float orthographicSizeH = screenRatio * orthographicSize;

@@ -94,7 +94,7 @@ public class SoundManager : MonoBehaviour
 	public void PlayFxRandomPitched(string clipName, float volume)
 	{
 		// Random pitch between 0.9 and 1.1, about ±10%.
-		PlayFxPitched(clipName, volume, UnityEngine.Random.Range(0.9f, 1.1f));;
+		PlayFxPitched(clipName, volume, UnityEngine.Random.Range(0.9f, 1.1f));
 	}
 	
 

@@ -72,7 +72,6 @@ public class TopScores
             scores.RemoveAt (SCORES_AMOUNT);
         }
         // Score uses reference equality, so the index found is the new instance itself.
-        int positionInTable = scores.IndexOf (newScore);
-        return positionInTable;
+        return scores.IndexOf (newScore);
     }
 }

@@ -58,9 +58,7 @@ public static class Utils
         float u1 = 1.0f - UnityEngine.Random.Range(0f, 1f);
         float u2 = 1.0f - UnityEngine.Random.Range(0f, 1f);
         float randStdNormal = Mathf.Sqrt(-2.0f * Mathf.Log(u1)) * Mathf.Sin(2.0f * Mathf.PI * u2);
-        float randNormal = mean + stdDev * randStdNormal;
-
-        return randNormal;
+        return mean + stdDev * randStdNormal;
     }
 
     // Distribution Function
@@ -249,7 +247,6 @@ public static class Utils
         if (mono != null)
         {
             mono.StopAllCoroutines();
-            Renderer render = obj.GetComponent<Renderer>();
             RevertDefaultMaterial(obj);
         }
         else
@@ -390,7 +387,7 @@ public static class Utils
         UnityEngine.Object[] objs = Resources.FindObjectsOfTypeAll(typeof(GameObject));
         foreach (UnityEngine.Object obj in objs)
         {
-            if (((GameObject)obj).name == name)
+            if (obj.name == name)
                 return (GameObject) obj;
         }
         return null;

@@ -28,9 +28,8 @@ namespace HouseScene
             this.box = box;
             box.action = this;
 
-            int index = (int)box.level;
             // The level value indexes TIME_BLOW_SAFE_BOX directly, so levels 0 to 2 are valid.
-            Player.Instance.progressBar.Initialize (GameRules.TIME_BLOW_SAFE_BOX [index]);
+            Player.Instance.progressBar.Initialize (GameRules.TIME_BLOW_SAFE_BOX [box.level]);
             Player.Instance.StartInteractionAnimation (box.transform.position);
             noiseCoroutine = StartCoroutine (MakeNoise ());
             blowSound = SoundManager.Instance.PlayLoop ("blow_torch", 0.5f);

@@ -27,9 +27,8 @@ namespace HouseScene
             this.door = door;
             door.action = this;
 
-            int index = (int)door.level;
             // Door levels start at 1. Level 1 maps to 3 s and level 3 to 18 s.
-            Player.Instance.progressBar.Initialize (GameRules.TIME_CROWBAR_DOOR_ [index - 1]);
+            Player.Instance.progressBar.Initialize (GameRules.TIME_CROWBAR_DOOR_ [door.level - 1]);
             Player.Instance.StartInteractionAnimation (door.GetDoorCenter ());
             coroutine = StartCoroutine (MakeNoise ());
             woodCrackingSound = SoundManager.Instance.PlayLoop ("forcing_door");

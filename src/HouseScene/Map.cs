@@ -87,7 +87,7 @@ namespace HouseScene
             }
 
             // The whole path is logged on every search.
-            Debug.Log(string.Format("Path: " + msgPath));
+            Debug.Log("Path: " + msgPath);
 
             return path;
         }
@@ -111,9 +111,7 @@ namespace HouseScene
                 return null; //There are no free placeholders
             }
 
-            PlaceHolder ph_selected = availablePlaceHolders[UnityEngine.Random.Range(0, availablePlaceHolders.Length)];
-
-            return ph_selected;
+            return availablePlaceHolders[UnityEngine.Random.Range(0, availablePlaceHolders.Length)];
         }
 
         public bool Contains(Vector2 position)

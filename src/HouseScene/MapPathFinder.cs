@@ -29,7 +29,6 @@ namespace HouseScene
 					// The half-tile offset is scaled by localScale.x, so an object with negative x
 					// scale shifts the other way.
 					Vector2 o = new Vector2(gameObject.transform.localScale.x * BaseGame.HALF_TILE.x, BaseGame.HALF_TILE.y);
-					Vector2 origin = (Vector2)gameObject.transform.position - (Vector2)map.transform.position + o;
 					Vector2 coordinates = WorldToCartesianCoordinates((Vector2)gameObject.transform.position - (Vector2)map.transform.position + o);
 					gridObstacles[(int)coordinates.x, (int)coordinates.y] = true;
 				}
@@ -72,16 +71,13 @@ namespace HouseScene
 			Vector2 cartesian = Utils.WorldToCartesianCoordinates(position);
 			// Offset by mapSize, which CartesianCoordinatesToWorld subtracts again. Example: a 10
 			// by 8 map and a Utils result of (-3,-2) give grid cell (7,6).
-			Vector2 relative_position = cartesian + mapSize;
-
-			return relative_position;
+			return cartesian + mapSize;
 		}
 
 		public Vector2 CartesianCoordinatesToWorld(Vector2 coordinates)
 		{
 			Vector2 isoPosition = coordinates - mapSize;
-			Vector2 realPosition = Utils.CartesianToIsometric(isoPosition) + Utils.UP;
-			return realPosition;
+			return Utils.CartesianToIsometric(isoPosition) + Utils.UP;
 		}
 
 		public void RemoveObstacle(Vector2 position)

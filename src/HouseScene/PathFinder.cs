@@ -37,7 +37,6 @@ namespace HouseScene
 				BreadCrumb startNode = new BreadCrumb(start);
 				startNode.g_score = 0;
 				startNode.f_score = GetDistanceSquared(startNode.coordinates, goal);
-				BreadCrumb endNode = new BreadCrumb(goal);
 				BreadcrumbsMap[(int)startNode.coordinates.x, (int)startNode.coordinates.y] = startNode;
 
 				OpenNodes.Add(startNode);

@@ -280,34 +280,32 @@ namespace HouseScene
 
 		private IEnumerator RemoveEffect(GameObject obj, float duration, float delay)
 		{
+			yield return new WaitForSeconds(delay);
+
+			float finalAlpha = 0f;
+			float time = 0;
+			float timeInterval = 0.01f;
+			// 0.5 s in 0.01 s ticks gives 50 steps. Each wait lasts at least one frame, so the
+			// fade can run longer than duration.
+			float steps = duration / timeInterval;
+
+			SpriteRenderer renderer = obj.GetComponent<SpriteRenderer>();
+			// Starts from the player's alpha, not the marker's.
+			float alpha = GetComponent<SpriteRenderer>().color.a;
+			float alphaIncrement = (finalAlpha - alpha) / steps;
+
+			// Stops early if the marker is destroyed meanwhile.
+			while ((time < duration) && (renderer != null))
 			{
-				yield return new WaitForSeconds(delay);
+				time += timeInterval;
 
-				float finalAlpha = 0f;
-				float time = 0;
-				float timeInterval = 0.01f;
-				// 0.5 s in 0.01 s ticks gives 50 steps. Each wait lasts at least one frame, so the
-				// fade can run longer than duration.
-				float steps = duration / timeInterval;
+				alpha += alphaIncrement;
+				Utils.SetAlpha(renderer.gameObject, alpha);
 
-				SpriteRenderer renderer = obj.GetComponent<SpriteRenderer>();
-				// Starts from the player's alpha, not the marker's.
-				float alpha = GetComponent<SpriteRenderer>().color.a;
-				float alphaIncrement = (finalAlpha - alpha) / steps;
-
-				// Stops early if the marker is destroyed meanwhile.
-				while ((time < duration) && (renderer != null))
-				{
-					time += timeInterval;
-
-					alpha += alphaIncrement;
-					Utils.SetAlpha(renderer.gameObject, alpha);
-
-					yield return new WaitForSeconds(timeInterval);
-				}
-
-				Destroy(obj);
+				yield return new WaitForSeconds(timeInterval);
 			}
+
+			Destroy(obj);
 		}
 
 		public void MoveTo(Vector2 destination)
@@ -349,11 +347,6 @@ namespace HouseScene
 			float fadeInTime = 1f;
 
 			Map map = House.Instance.GetMapAtPosition(destination);
-			Room destinationRoom = null;
-			if (map != null)
-			{
-				destinationRoom = map.GetRoomAtPosition(destination);
-			};
 
 			// The screen covers the view before the move, so the room, camera and HUD update while
 			// hidden.
@@ -424,8 +417,7 @@ namespace HouseScene
 
 		public void TeleportBetweenFloors(Vector2 exit)
 		{
-			Vector2 destination = new Vector2(exit.x, exit.y);
-			TeleportWithFade(destination);
+			TeleportWithFade(exit);
 		}
 
 		private bool IsStuckInNonWalkableTile()

@@ -48,7 +48,7 @@ namespace HouseScene
 
 			// Lerp clamps its factor to 0..1, so values at or above MAX_ITEM_VALUE give 25
 			// particles. Example: value 175 gives 0.5, which is 13 particles.
-			int numParticles = Mathf.FloorToInt(Mathf.Lerp(MIN_COINS_PARTICLES, MAX_COINS_PARTICLES, (float)value / (float)MAX_ITEM_VALUE));
+			int numParticles = Mathf.FloorToInt(Mathf.Lerp(MIN_COINS_PARTICLES, MAX_COINS_PARTICLES, (float)value / MAX_ITEM_VALUE));
 
 			GameObject coins = Object.Instantiate(coinsPrefab);
 			var main = coins.GetComponent<ParticleSystem>().main;

@@ -125,8 +125,7 @@ namespace HouseScene
 
 		public List<GameObject> GetFloorTiles()
 		{
-			List<GameObject> floorTiles= this.tiles.ToList();
-			return floorTiles;
+			return this.tiles.ToList();
 		}
 
 		public void Show()
@@ -183,7 +182,7 @@ namespace HouseScene
 			
 			// Item colliders are on only when the room is fully shown, so a half-faded room cannot
 			// be clicked.
-			bool beClickable = alpha == 1.0f ? true : false;
+			bool beClickable = alpha == 1.0f;
 
 			foreach(BoxCollider2D item in this.itemsGroup.GetComponentsInChildren<BoxCollider2D>(true))
 			{
@@ -350,7 +349,7 @@ namespace HouseScene
             {
                 foreach(Stairs s in stairs)
                 {
-                    Vector2 stairsExit = (Vector2)s.GetExit();
+                    Vector2 stairsExit = s.GetExit();
                     // A stairs exit outside every room adds null to the list.
                     Room adjacentRoomByStairs = House.Instance.GetRoomAtPosition(stairsExit);
                     if (!adjacentRooms.Contains(adjacentRoomByStairs))

@@ -27,7 +27,7 @@ namespace HouseScene
         {
             // An angle of 108 degrees gives 0.3, which rounds to digit 3; 342 degrees gives 9.5,
             // which rounds to 10 and wraps to 0.
-            float angle = transform.rotation.eulerAngles.z % 360 % 360 / 360;
+            float angle = transform.rotation.eulerAngles.z % 360 / 360;
             newValue = Mathf.RoundToInt(SafeBoxPuzzle.UNITS_PER_WHEEL * angle) % SafeBoxPuzzle.UNITS_PER_WHEEL;
             if (newValue != currentValue)
             {
@@ -40,8 +40,7 @@ namespace HouseScene
 
         private void OnMouseDown()
         {
-            Vector2 v = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            mousePreviousLocation = v;
+            mousePreviousLocation = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         }
 
         private void OnMouseDrag()
