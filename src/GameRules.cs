@@ -352,8 +352,7 @@ public static class GameRules
     public static string[] NEIGHBORHOOD_NAME = {"RUSTY FIELDS", "COZY HILLS", "SWEET PALMS", "HISTORY MUSEUM", "TUTORIAL"};
 
     /// <summary>
-    /// Indexed by night. Beyond the array, the last value of 1 would be the natural cap, but that
-    /// handling is not shown here.
+    /// Indexed by the nights since the last mission; past the table, Mission uses its last entry.
     /// </summary>
     public static float[] CHANCE_OF_MISSION_PER_DAY = { // appears the new mission at the start of night x
     	0f, 0f, 0.25f, 0.50f, 0.75f, 1f

@@ -33,8 +33,8 @@ public class Mission
 	{
 		Debug.Log("New mission available");
 		int neighborhood = (int) Persistence.GameData.maxNeighborhoodAvailable;
-		// The neighborhood index is capped at 2.
-		neighborhood = Mathf.Min(neighborhood,2);
+		// The neighborhood index is capped at RICH.
+		neighborhood = Mathf.Min(neighborhood, (int)Persistence.Neighborhood.RICH);
 		List<House> houses = NeighborhoodGame.Instance.neighborhoods[neighborhood].GetAvailableHouses();
 		house = houses.GetRandomElement();
 		// With no free house there is no mission, and lastMissionNight is left unchanged.

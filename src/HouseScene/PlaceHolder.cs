@@ -42,7 +42,7 @@ namespace HouseScene
 
         public void OnTriggerEnter2D(Collider2D collision)
         {
-            if (collision.CompareTag("Player"))
+            if (collision.CompareTag(Constants.PLAYER_TAG))
             {
                 foreach (Interactive o in this.GetComponentsInChildren<Interactive>())
                 {
@@ -53,7 +53,7 @@ namespace HouseScene
 
         public void OnTriggerExit2D(Collider2D collision)
         {
-            if (collision.CompareTag("Player"))
+            if (collision.CompareTag(Constants.PLAYER_TAG))
             {
                 foreach (Interactive o in this.GetComponentsInChildren<Interactive>())
                 {

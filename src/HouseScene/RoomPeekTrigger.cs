@@ -16,7 +16,7 @@ namespace HouseScene
 
         public void OnTriggerExit2D(Collider2D collision)
         {
-            if (collision.CompareTag("Player"))
+            if (collision.CompareTag(Constants.PLAYER_TAG))
             {
                 entrance.OnExitPeekTrigger();
             }
@@ -24,7 +24,7 @@ namespace HouseScene
 
         public void OnTriggerEnter2D(Collider2D collision)
         {
-            if (collision.CompareTag("Player"))
+            if (collision.CompareTag(Constants.PLAYER_TAG))
             {
                 entrance.OnEnterPeekTrigger();
             }

@@ -19,7 +19,7 @@ namespace HouseScene
 
         public void OnTriggerExit2D(Collider2D collision)
         {
-            if (collision.CompareTag("Player"))
+            if (collision.CompareTag(Constants.PLAYER_TAG))
             {
                 House.Instance.UpdateCurrentRoom();
             }
